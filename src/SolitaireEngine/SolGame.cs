@@ -231,7 +231,7 @@ namespace SolitaireEngine
 			Move m=queuedMoves[0];
 			queuedMoves.RemoveAt (0);
 
-			if (m.moveType == Move.MoveType.Normal && !MoveAndBuild (m.fromStack, m.cardIndex, m.toStack)) {
+			if (m.moveType == Move.MoveType.Move && !MoveAndBuild (m.fromStack, m.cardIndex, m.toStack)) {
 				// If the move was rejected, do not try to play the rest of the queued moves.
 				queuedMoves.Clear();
 				return false;
