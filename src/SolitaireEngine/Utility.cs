@@ -36,9 +36,9 @@ namespace SolitaireEngine
         }
 
         /// <summary>
-        /// Every public field whose lowercased name appears anywhere in rules is set. Bools become
-        /// true and are never cleared, ints are read from a key:value token, and fields of other
-        /// types are left as they are.
+        /// Every public field whose lowercased name is a whole word of rules, alone or as the key
+        /// of a key:value word, is set. Bools become true and are never cleared, ints are read from
+        /// the key:value word, and fields of other types are left as they are.
         /// </summary>
         public static void ReflectObject(object obj, string rules)
         {
@@ -51,26 +51,22 @@ namespace SolitaireEngine
                 string keyname = field.Name.ToLower();
                 object value = field.GetValue(obj);
 
-                if (rules.IndexOf(keyname) != -1)
+                foreach (string word in rules.Split(' '))
                 {
+                    // Example: the word "maxredeals:2" splits into the key and "2".
+                    string[] keyval = word.Split(':');
+                    if (keyval[0] != keyname) continue;
+
                     if (value is bool)
                     {
                         field.SetValue(obj, true);
                     }
-                    else if (value is int)
+                    else if (value is int && keyval.Length > 1)
                     {
-                        // key:val
-                        string sub = rules.Substring(rules.IndexOf(" " + keyname) + keyname.Length + 1);
-                        // The substring starts at the colon. Example: rules "a maxredeals:2" gives
-                        // ":2"; its first word is taken and the text after the colon is parsed.
-                        string valuestr = sub.Split(' ')[0];
-                        valuestr = valuestr.Split(':')[1];
-
                         int num;
                         // A value that does not parse leaves the field unchanged.
-                        if (int.TryParse(valuestr, out num)) field.SetValue(obj, num);
+                        if (int.TryParse(keyval[1], out num)) field.SetValue(obj, num);
                     }
-
                 }
             }
         }
