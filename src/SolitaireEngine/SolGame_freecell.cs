@@ -77,7 +77,7 @@ namespace SolitaireEngine
 			for (int i = freeCells.Count; i > 0; i--) {
 				Stack cards = move.fromStack.CardsAt (move.fromStack.Count - 1 - i);
 				
-				if (base.CanBuild (to, cards, move.fromStack)) {
+				if (base.CanBuild (to, new Stack (cards), move.fromStack)) {
 					
 					SaveState();
 					
