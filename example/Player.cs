@@ -68,15 +68,18 @@ public class Player
                     break;
                 case "tap":
                     PointerEventData tap = Press(CardObject(w[1]));
+                    PlayerLoop.RunFrame();
                     Handler(tap).OnPointerUp(tap);
                     break;
                 case "drag":
                     GameObject target = CardObject(w[2]);
                     PointerEventData drag = Press(CardObject(w[1]));
                     DragDropCardsComponent handler = Handler(drag);
+                    PlayerLoop.RunFrame();
                     handler.OnBeginDrag(drag);
                     Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
                     handler.OnDrag(drag);
+                    PlayerLoop.RunFrame();
                     handler.OnPointerUp(drag);
                     handler.OnEndDrag(drag);
                     break;

@@ -4,6 +4,7 @@ using System.IO;
 using SimpleJSON;
 using SolitaireEngine;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,6 +14,9 @@ public class ComponentTests
     public ComponentTests()
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+        SceneManager.Register("Empty", delegate { });
+        SceneManager.LoadScene("Empty");
+        PlayerLoop.RunFrame();
     }
 
     [Fact]

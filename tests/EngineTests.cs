@@ -28,7 +28,7 @@ public class EngineTests
     /// <summary>
     /// Lays cards on a pile, bottom first; a card marked * lies face down.
     /// </summary>
-    static void Put(SolStack stack, string cards)
+    internal static void Put(SolStack stack, string cards)
     {
         stack.Clear();
         foreach (string nota in cards.Split(' ', StringSplitOptions.RemoveEmptyEntries))
