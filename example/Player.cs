@@ -116,6 +116,11 @@ public class Player
             output.WriteLine("cannot " + line.Trim() + ": " + e.Message);
             return;
         }
+        catch (Exception e)
+        {
+            // As Unity's event system, a script's exception is reported and the game goes on.
+            output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+        }
         Settle();
         Done = Done || Application.quitRequested;
     }

@@ -72,7 +72,7 @@ namespace UnityEngine
         {
             Sprite s = new Sprite();
             s.name = texture.name;
-            s.bounds = new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f));
+            s.bounds = new Bounds(new Vector3(rect.width / 100f, rect.height / 100f, 0f));
             return s;
         }
     }
@@ -89,7 +89,7 @@ namespace UnityEngine
             get
             {
                 Vector3 s = sprite.bounds.size, scale = transform.localScale;
-                return new Bounds(transform.position, new Vector3(s.x * scale.x, s.y * scale.y, s.z * scale.z));
+                return new Bounds(new Vector3(s.x * scale.x, s.y * scale.y, s.z * scale.z));
             }
         }
     }

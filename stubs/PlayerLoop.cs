@@ -108,7 +108,14 @@ namespace UnityEngine
         internal static HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; set; }
-        public static int touchCount { get; set; }
+
+        /// <summary>
+        /// No touch screen here.
+        /// </summary>
+        public static int touchCount
+        {
+            get { return 0; }
+        }
 
         public static bool anyKey
         {
