@@ -5,8 +5,9 @@
  *
  *   frames N             run N frames
  *   click NAME           click a button, named by its object or its text
- *   tap NAME             press and release the pointer on a card
- *   drag NAME NAME       drag a card onto another card or pile
+ *   tap NAME             press the pointer on a card, release it a frame later
+ *   drag NAME NAME       press on a card, move onto another card or pile and let go,
+ *                        a frame apart
  *                        (a card is named by its notation, such as H7; #N is pile N's place)
  *   key K                press a key (A undo, B redo, C deal)
  *   dropdown NAME N      choose option N
