@@ -198,10 +198,11 @@ public class EngineTests
         Put(game.stacks[6], "C4* HA");
         Put(game.stacks[7], "S9");
         Put(game.stacks[8], "C2* H8");
+        Put(game.stacks[9], "H8* C7");
 
         List<Move> moves = game.solver.FindMoves();
 
-        Assert.Equal(new[] { "6:1>2", "8:1>7" }, moves.Select(m => m.fromStack.id + ":" + m.cardIndex + ">" + m.toStack.id));
+        Assert.Equal(new[] { "6:1>2", "8:1>7", "9:1>8" }, moves.Select(m => m.fromStack.id + ":" + m.cardIndex + ">" + m.toStack.id));
     }
 
     [Fact]
@@ -226,6 +227,7 @@ public class EngineTests
     {
         SolGame game = Load("freecell");
         Assert.IsType<SolGame_freecell>(game);
+        Assert.IsType<SolGame_freecell>(SolGame.InstantiateGame("custom", "FreeCell"));
         SolStack from = game.stacks[8], to = game.stacks[9];
         Put(from, "D3 C5 DK S9 H8 C7");
         Put(to, "DX");
@@ -235,12 +237,25 @@ public class EngineTests
         Stack run = from.CardsAt(5);
         Assert.False(game.CanBuild(to, run, from));
         Assert.True(game.CanBuildWithFreecells(to, run, from));
-        game.MoveAndBuildWithFreecells(from, 5, to);
+        Assert.True(game.MoveAndBuildWithFreecells(from, 5, to));
         Settle(game);
 
         Assert.Equal("DX S9 H8 C7", to.Print());
         Assert.Equal("D3 C5 DK", from.Print());
         Assert.All(game.FindStacks<Freecell>(), cell => Assert.Equal(0, cell.Count));
+
+        // A pile shorter than the free places, and a pile that is no run
+        Put(from, "S6 H5 C4");
+        Put(to, "D7");
+        Assert.True(game.CanMove(from, 2));
+        Assert.True(game.CanBuildWithFreecells(to, from.CardsAt(2), from));
+        Assert.True(game.MoveAndBuildWithFreecells(from, 2, to));
+        Settle(game);
+        Assert.Equal("D7 S6 H5 C4", to.Print());
+        Put(from, "S9 HK C7");
+        Put(to, "DX");
+        Assert.True(game.CanMove(from, 2));
+        Assert.False(game.CanBuildWithFreecells(to, from.CardsAt(2), from));
     }
 
     [Fact]

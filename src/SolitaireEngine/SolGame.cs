@@ -54,7 +54,7 @@ namespace SolitaireEngine
 			Type f = new Card ().GetType();
 			string n = f.Namespace;
 
-			string prefix = gameClass = (game + "_").Split ('_') [0];
+			string prefix = (game + "_").Split ('_') [0];
 
 			if (gameClass == null) {
 				gameClass = prefix;

@@ -59,10 +59,10 @@ namespace SolitaireEngine
 			
 			List<SolStack> freeCells = GetFreeCells ();
 			
-			for (int i = freeCells.Count; i > 0; i--) {
+			for (int i = Math.Min (freeCells.Count, move.fromStack.Count - 1); i > 0; i--) {
 				Stack cards = move.fromStack.CardsAt (move.fromStack.Count - 1 - i);
 				
-				if (base.CanBuild (to, cards, move.fromStack)) {
+				if (to.CanBuild (cards)) {
 					return true;
 				}
 			}
@@ -74,10 +74,10 @@ namespace SolitaireEngine
 		{
 			List<SolStack> freeCells = GetFreeCells ();
 			
-			for (int i = freeCells.Count; i > 0; i--) {
+			for (int i = Math.Min (freeCells.Count, move.fromStack.Count - 1); i > 0; i--) {
 				Stack cards = move.fromStack.CardsAt (move.fromStack.Count - 1 - i);
 				
-				if (base.CanBuild (to, new Stack (cards), move.fromStack)) {
+				if (to.CanBuild (cards)) {
 					
 					SaveState();
 					
@@ -91,7 +91,7 @@ namespace SolitaireEngine
 						EnqueueMoveAndBuild (freeCells [cards.Count - 1 - j - 1], 0, to);
 					}
 					
-					return false;
+					return true;
 				}
 			}
 			

@@ -1,8 +1,8 @@
 /*
  * Lists possible tableau moves for the current game. It first finds every movable tableau card
- * that some foundation accepts, then every tableau position that some tableau accepts. All checks
- * go through the game's CanMove and CanBuild, so results follow the game's rulesets. The result
- * list is stored and reused by the solver.
+ * that some foundation accepts, then every movable tableau position that some tableau accepts.
+ * All checks go through the game's CanMove and CanBuild, so results follow the game's rulesets.
+ * The result list is stored and reused by the solver.
  */
 using System.Collections.Generic;
 
@@ -75,8 +75,10 @@ namespace SolitaireEngine
             {
                 for (int i = 0; i < t.Count; i++)
                 {
-                    // Each tableau position yields at most one move, to the first accepting
-                    // tableau in list order.
+                    // Only positions the game lets move are tried, and each yields at most one
+                    // move, to the first accepting tableau in list order.
+                    if (!game.CanMove(t, i)) continue;
+
                     Tableau tt = CanBuildAt(t, i, targetTableaus);
                     if (tt != null)
                     {
