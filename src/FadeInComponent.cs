@@ -80,7 +80,7 @@ public class FadeInComponent : MonoBehaviour
 			this.enabled = false;
 		}
 
-		alpha += fadeSpeed;
+		alpha = Mathf.Clamp01(alpha + fadeSpeed);
 	}
 
 	public void FadeIn()
@@ -110,7 +110,7 @@ public class FadeInComponent : MonoBehaviour
 		{
 			return;
 		}
-		if (alpha != 1f)
+		if (alpha != 0f)
 		{
 			return;
 		}

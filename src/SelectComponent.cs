@@ -159,7 +159,7 @@ public class SelectComponent : MonoBehaviour {
 			stats = GameObject.Find("GameStats").GetComponent<Text>();
 		}
 
-		scrollView_landscape.SetActive((screenWidth > screenHeight));
+		scrollView_landscape.SetActive((screenWidth >= screenHeight));
 		scrollView_portrait.SetActive(!scrollView_landscape.activeSelf);
 
 		GameObject gameList = FindChild("GameList");

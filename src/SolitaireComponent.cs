@@ -144,7 +144,7 @@ public class SolitaireComponent : MonoBehaviour
 		this.hintLine = null;
 		foreach (SolStack solStack in this.game.stacks)
 		{
-			GameObject gameObject = this._createCardGameObject(new Card(), "placeholder", this.spriteIndices[53]);
+			GameObject gameObject = this._createCardGameObject(new Card(), "placeholder", 53);
 			solStack.gameObject = gameObject;
 			SpriteRenderer component = ((GameObject)solStack.gameObject).GetComponent<SpriteRenderer>();
 			component.color = new Color(0.2f, 0.2f, 0.2f, 0.7f);
@@ -251,7 +251,7 @@ public class SolitaireComponent : MonoBehaviour
 			SpriteRenderer component2 = gameObject.GetComponent<SpriteRenderer> ();
 			component2.transform.position = new Vector3 (num2, num3, 0f);
 			component2.transform.localScale = new Vector3 (cardScale * num, cardScale * num, cardScale * num);
-			component2.sortingOrder = cardsSortingOrder + (int)(solStack.x + solStack.y * game.width * 104);
+			component2.sortingOrder = cardsSortingOrder + (int)((solStack.x + solStack.y * game.width) * 104);
 			if (solStack.hidden) {
 				component2.enabled = false;
 			}
@@ -480,6 +480,7 @@ public class SolitaireComponent : MonoBehaviour
 									Vector3 vector = b - position;
 									list.Add (spriteRenderer3);
 									list.Add (spriteRenderer);
+									num = 0.4f;
 									if (vector.magnitude > 1f) {
 										num = vector.magnitude * 0.3f;
 									} else if (num > vector.magnitude) {
@@ -600,6 +601,7 @@ public class SolitaireComponent : MonoBehaviour
 	{
 		UIData._Instance.ShowAd();
 		this.didIncrementGamePlayed = false;
+		this.didIncrementGameWon = false;
 		this.autoPlayFrames = 0;
 		FadeInComponent fadeInComponent = this._getCamera().GetComponent<FadeInComponent>();
 		if ((bool)fadeInComponent && !this.previewOnly)
@@ -755,6 +757,7 @@ public class SolitaireComponent : MonoBehaviour
 	{
 		UIData._Instance.ShowAd();
 		this.didIncrementGamePlayed = false;
+		this.didIncrementGameWon = false;
 		this.game.Restart();
 		this.CreateSprites();
 	}
@@ -798,9 +801,7 @@ public class SolitaireComponent : MonoBehaviour
 		ScenesComponent component2 = this.gameObject.GetComponent<ScenesComponent>();
 		if (!component2)
 		{
-			GameObject gameObject2 = new GameObject("scenesComponentObject");
-			gameObject2.transform.SetParent(base.transform);
-			return gameObject2.AddComponent<ScenesComponent>();
+			return this.gameObject.AddComponent<ScenesComponent>();
 		}
 		return component2;
 	}
