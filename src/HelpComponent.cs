@@ -150,7 +150,7 @@ public class HelpComponent : MonoBehaviour
 			string rule = _ruleToText(foundations[0].buildRule);
 			if (rule != string.Empty)
 			{
-				helpText += "Foundations are built in " + rule;
+				helpText += "Foundations are built" + rule;
 			}
 			helpText += "\n\n";
 		}
@@ -164,12 +164,12 @@ public class HelpComponent : MonoBehaviour
 			rule = _ruleToText(tableaus[0].buildRule);
 			if (rule != string.Empty)
 			{
-				helpText += "Tableau are built in " + rule;
+				helpText += "Tableau are built" + rule;
 			}
 			rule = _ruleToText(tableaus[0].moveRule);
 			if (rule != string.Empty)
 			{
-				helpText += "\nCards may be played when they are in " + rule;
+				helpText += "\nCards may be played when they are" + rule;
 			}
 			helpText += "\n\n";
 		}

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 public class SimpleButton : MonoBehaviour {
 	
-	static int[] charAdvance = new int[256]; 
+	static int[] charAdvance = new int[char.MaxValue + 1]; 
 
 	const int _updateCount = 8;
 

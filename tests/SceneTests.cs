@@ -71,6 +71,9 @@ public class SceneTests
     {
         Session s = new Session("click Play");
         s.Lay("S2* S3*", "", "", "", "", "", "D5* H9", "CX", "S8");
+        SpriteRenderer pile7 = ((GameObject)s.Game.stacks[7].gameObject).GetComponent<SpriteRenderer>();
+        Assert.Equal("cardsets/cardset1/52", pile7.sprite.name);
+        Assert.True(((GameObject)s.Game.stacks[6][1].gameObject).GetComponent<SpriteRenderer>().sortingOrder < pile7.sortingOrder);
 
         s.Do("drag H9 CX", "tap #0");
         Assert.Equal("CX H9", s.Game.stacks[7].Print());
@@ -81,6 +84,12 @@ public class SceneTests
         s.Do("tap H9");
         Assert.Equal("CX H9 S8", s.Game.stacks[7].Print());
         Assert.Equal("3", s.Do("show").Split('\n').First(l => l.StartsWith("text Text_Moves")).Split(' ')[2]);
+
+        // A run of cards moving together reaches its pile as fast as one card
+        s.Lay("", "", "", "", "", "", "D5* H9 S8 D7 C6", "CX");
+        s.Table.MoveAndBuild(s.Game.stacks[6], 1, s.Game.stacks[7]);
+        s.Do("frames 16");
+        Assert.All(s.Game.stacks[7].cards, c => Assert.Equal(new Vector3(c.x, c.y, 0f), ((GameObject)c.gameObject).transform.position));
     }
 
     [Fact]
@@ -193,6 +202,8 @@ public class SceneTests
             favorites.Split('\n').Where(l => l.StartsWith("button SimpleButton(Clone)")));
         Assert.Equal(5, s.Do("click All", "show").Split('\n').Count(l => l.StartsWith("button SimpleButton(Clone)")));
 
+        Assert.Equal(5, s.Do("screen 800 800", "show").Split('\n').Count(l => l.StartsWith("button SimpleButton(Clone)")));
+
         Assert.Contains("scene: Scenes/GameScene", s.Do("click Play"));
         Assert.Equal("Klondike (draw three)", s.Game.title);
         Assert.Equal(3, s.Game.FindStack<Talon>().dealCount);
@@ -207,8 +218,8 @@ public class SceneTests
 
         Assert.Contains("text Text_Title: Klondike (draw three)", help);
         Assert.Contains("The objective is to move all the cards to the foundations.", help);
-        Assert.Contains("Foundations are built in  in ascending order, and in the same suits. An empty pile must be started with an ace.", help);
-        Assert.Contains("Tableau are built in  in descending order, and in alternating color. An empty pile must be started with a king.", help);
+        Assert.Contains("Foundations are built in ascending order, and in the same suits. An empty pile must be started with an ace.", help);
+        Assert.Contains("Tableau are built in descending order, and in alternating color. An empty pile must be started with a king.", help);
         Assert.Contains("The talon deals 3 cards. 2 redeals are allowed.", help);
         Assert.Contains("scene: Scenes/SelectScene", s.Do("click Back"));
     }
@@ -219,7 +230,10 @@ public class SceneTests
         Session s = new Session();
 
         Assert.Contains("scene: Scenes/SelectScene", s.Do("click Select"));
-        Assert.False(Camera.main.GetComponent<FadeInComponent>().enabled);
+        FadeInComponent fade = Camera.main.GetComponent<FadeInComponent>();
+        Assert.False(fade.enabled);
+        Object.FindObjectsOfType<ScenesComponent>().First().Back();
+        Assert.True(fade.enabled);
         Assert.Contains("scene: Scenes/MenuScene", s.Do("click Back"));
         Assert.Contains("scene: Scenes/OptionsScene", s.Do("click Options"));
         Assert.Contains("scene: Scenes/MenuScene", s.Do("click Back"));
