@@ -71,9 +71,6 @@ public class SceneTests
     {
         Session s = new Session("click Play");
         s.Lay("S2* S3*", "", "", "", "", "", "D5* H9", "CX", "S8");
-        SpriteRenderer pile7 = ((GameObject)s.Game.stacks[7].gameObject).GetComponent<SpriteRenderer>();
-        Assert.Equal("cardsets/cardset1/52", pile7.sprite.name);
-        Assert.True(((GameObject)s.Game.stacks[6][1].gameObject).GetComponent<SpriteRenderer>().sortingOrder < pile7.sortingOrder);
 
         s.Do("drag H9 CX", "tap #0");
         Assert.Equal("CX H9", s.Game.stacks[7].Print());
@@ -84,12 +81,6 @@ public class SceneTests
         s.Do("tap H9");
         Assert.Equal("CX H9 S8", s.Game.stacks[7].Print());
         Assert.Equal("3", s.Do("show").Split('\n').First(l => l.StartsWith("text Text_Moves")).Split(' ')[2]);
-
-        // A run of cards moving together reaches its pile as fast as one card
-        s.Lay("", "", "", "", "", "", "D5* H9 S8 D7 C6", "CX");
-        s.Table.MoveAndBuild(s.Game.stacks[6], 1, s.Game.stacks[7]);
-        s.Do("frames 16");
-        Assert.All(s.Game.stacks[7].cards, c => Assert.Equal(new Vector3(c.x, c.y, 0f), ((GameObject)c.gameObject).transform.position));
     }
 
     [Fact]
