@@ -36,24 +36,24 @@ public class SolitaireComponent : MonoBehaviour
 		{
 			this.gameObject.AddComponent<DragDropCardsComponent>();
 		}
-		int num = PlayerPrefs.GetInt("cardset", 0);
+		int cardsetIndex = PlayerPrefs.GetInt("cardset", 0);
 		if (this.cardset == string.Empty)
 		{
-			this.cardset = "cardset" + (num + 1);
+			this.cardset = "cardset" + (cardsetIndex + 1);
 		}
 		this.sprites = Resources.LoadAll<Sprite>("cardsets/" + this.cardset);
 		this.spriteIndices = new Cardset();
 		this.spriteIndices.LoadIndices(this.cardset);
-		string text = this.gameFile;
-		if (text == null || text == string.Empty)
+		string file = this.gameFile;
+		if (file == null || file == string.Empty)
 		{
-			text = PlayerPrefs.GetString("defaultGame", this.gameFile);
+			file = PlayerPrefs.GetString("defaultGame", this.gameFile);
 		}
-		if (text == null || text == string.Empty)
+		if (file == null || file == string.Empty)
 		{
-			text = "klondike";
+			file = "klondike";
 		}
-		this.LoadGame(text);
+		this.LoadGame(file);
 		if (!this.previewOnly)
 		{
 			this.messyCards = (PlayerPrefs.GetInt("messycards", 0) != 0);
@@ -96,24 +96,24 @@ public class SolitaireComponent : MonoBehaviour
 
 	private GameObject _createCardGameObject(Card card, string name, int spriteIndex)
 	{
-		GameObject gameObject = new GameObject(name);
-		CardComponent cardComponent = gameObject.AddComponent<CardComponent>();
+		GameObject cardObject = new GameObject(name);
+		CardComponent cardComponent = cardObject.AddComponent<CardComponent>();
 		cardComponent.Init(this.game, new SolStack(), new Card(), 0);
-		SpriteRenderer spriteRenderer = gameObject.AddComponent<SpriteRenderer>();
+		SpriteRenderer spriteRenderer = cardObject.AddComponent<SpriteRenderer>();
 		spriteRenderer.sprite = this.sprites[this.spriteIndices[spriteIndex]];
 		cardComponent.transform.parent = this.gameObject.transform;
-		GameObject gameObject2 = new GameObject(name + "_design");
-		SpriteRenderer spriteRenderer2 = gameObject2.AddComponent<SpriteRenderer>();
-		spriteRenderer2.sprite = this.sprites[this.spriteIndices[54]];
-		spriteRenderer2.transform.parent = spriteRenderer.transform;
-		spriteRenderer2.enabled = false;
-		GameObject gameObject3 = new GameObject(name + "_shadow");
-		SpriteRenderer spriteRenderer3 = gameObject3.AddComponent<SpriteRenderer>();
-		spriteRenderer3.sprite = this.sprites[this.spriteIndices[0]];
-		spriteRenderer3.transform.parent = spriteRenderer.transform;
-		spriteRenderer3.enabled = false;
-		spriteRenderer3.color = new Color(0f, 0f, 0f, 0.5f);
-		return gameObject;
+		GameObject design = new GameObject(name + "_design");
+		SpriteRenderer designRenderer = design.AddComponent<SpriteRenderer>();
+		designRenderer.sprite = this.sprites[this.spriteIndices[(int)Cardset.SpriteIndex.carddesign]];
+		designRenderer.transform.parent = spriteRenderer.transform;
+		designRenderer.enabled = false;
+		GameObject shadow = new GameObject(name + "_shadow");
+		SpriteRenderer shadowRenderer = shadow.AddComponent<SpriteRenderer>();
+		shadowRenderer.sprite = this.sprites[this.spriteIndices[(int)Cardset.SpriteIndex.shadow]];
+		shadowRenderer.transform.parent = spriteRenderer.transform;
+		shadowRenderer.enabled = false;
+		shadowRenderer.color = new Color(0f, 0f, 0f, 0.5f);
+		return cardObject;
 	}
 
 	public void CreateSprites()
@@ -123,34 +123,27 @@ public class SolitaireComponent : MonoBehaviour
 		{
 			this.currentCardColor = PlayerPrefs.GetInt("cardcolor", 0);
 		}
-		this.verticalSize = (float)(this._getCamera().orthographicSize * 2.0);
+		this.verticalSize = this._getCamera().orthographicSize * 2f;
 		this.horizontalSize = this.verticalSize * this.screenWidth / this.screenHeight;
-		Utility.Log(string.Concat(new object[]
+		Utility.Log("(" + this.horizontalSize + "," + this.verticalSize + ")");
+		float scaleX = this.horizontalSize / (this.game.width + 0.5f) / this.sprites[0].bounds.size.x;
+		float scaleY = this.verticalSize / (this.game.height + 0.25f) / this.sprites[0].bounds.size.y;
+		this.cardScale = ((scaleX < scaleY) ? scaleX : scaleY);
+		for (int i = 0; i < this.transform.childCount; i++)
 		{
-			"(",
-			this.horizontalSize,
-			",",
-			this.verticalSize,
-			")"
-		}));
-		float num = this.horizontalSize / (this.game.width + 0.5f) / this.sprites[0].bounds.size.x;
-		float num2 = this.verticalSize / (this.game.height + 0.25f) / this.sprites[0].bounds.size.y;
-		this.cardScale = ((num < num2) ? num : num2);
-		for (int i = 0; i < base.transform.childCount; i++)
-		{
-			Transform child = base.transform.GetChild(i);
+			Transform child = this.transform.GetChild(i);
 			UnityEngine.Object.Destroy(child.gameObject);
 		}
 		this.hintLine = null;
 		foreach (SolStack solStack in this.game.stacks)
 		{
-			GameObject gameObject = this._createCardGameObject(new Card(), "placeholder", 53);
-			solStack.gameObject = gameObject;
-			SpriteRenderer component = ((GameObject)solStack.gameObject).GetComponent<SpriteRenderer>();
-			component.color = new Color(0.2f, 0.2f, 0.2f, 0.7f);
+			GameObject placeholder = this._createCardGameObject(new Card(), "placeholder", (int)Cardset.SpriteIndex.placeholder);
+			solStack.gameObject = placeholder;
+			SpriteRenderer placeholderRenderer = placeholder.GetComponent<SpriteRenderer>();
+			placeholderRenderer.color = new Color(0.2f, 0.2f, 0.2f, 0.7f);
 			if (solStack.noPlaceholder)
 			{
-				component.enabled = false;
+				placeholderRenderer.enabled = false;
 			}
 			foreach (Card card in solStack.cards)
 			{
@@ -159,10 +152,10 @@ public class SolitaireComponent : MonoBehaviour
 			}
 		}
 		this.isAnimating = false;
-		this.cardSeeds = new float[base.transform.childCount];
+		this.cardSeeds = new float[this.transform.childCount];
 		Rand rand = new Rand();
 		rand.Reinitialise(1);
-		for (int k = 0; k < base.transform.childCount; k++)
+		for (int k = 0; k < this.transform.childCount; k++)
 		{
 			this.cardSeeds[k] = (float)rand.NextDouble();
 		}
@@ -179,23 +172,23 @@ public class SolitaireComponent : MonoBehaviour
 
 	private float _layoutXtoScreen(float x)
 	{
-		return (x + 0.5f) * (this.horizontalSize / (float)this.game.width) - this.horizontalSize * 0.5f;
+		return (x + 0.5f) * (this.horizontalSize / this.game.width) - this.horizontalSize * 0.5f;
 	}
 
 	private float _layoutYtoScreen(float y)
 	{
-		float num = (float)this.game.height;
+		float rows = this.game.height;
 		if (this.screenHeight > this.screenWidth)
 		{
-			num += 2f;
+			rows += 2f;
 			y += 0.25f;
 			if (this.previewOnly)
 			{
-				num += 2f;
+				rows += 2f;
 				y += 0.25f;
 			}
 		}
-		return (num * 0.5f - (y + 0.5f)) * (this.verticalSize / num);
+		return (rows * 0.5f - (y + 0.5f)) * (this.verticalSize / rows);
 	}
 
 	private Vector2 _layoutToScreen(Vector2 v)
@@ -208,9 +201,8 @@ public class SolitaireComponent : MonoBehaviour
 		if (idx < 0) {
 			idx = 0;
 		}
-		float num = 6f;
-		float num2 = num * this.cardSeeds[idx] - num * 0.5f;
-		return num2;
+		float maxAngle = 6f;
+		return maxAngle * this.cardSeeds[idx] - maxAngle * 0.5f;
 	}
 
 	public void UpdateSprites(bool forcePositions = false)
@@ -219,10 +211,10 @@ public class SolitaireComponent : MonoBehaviour
 			this.isAnimating = false;
 		}
 		foreach (SolStack solStack in game.stacks) {
-			float num = 1;
-			float num2 = this._layoutXtoScreen(solStack.x);
-			float num3 = this._layoutYtoScreen(solStack.y);
-			float num15 = (game.height * 0.5f - (game.height - 1 + 0.5f)) * (verticalSize / game.height);
+			float scale = 1;
+			float stackX = this._layoutXtoScreen(solStack.x);
+			float stackY = this._layoutYtoScreen(solStack.y);
+			float bottomRowY = (game.height * 0.5f - (game.height - 1 + 0.5f)) * (verticalSize / game.height);
 			if (this.previewOnly && previewArea) { // position in preview is relative to image area
 				Image image = this.previewArea.GetComponentInChildren<Image> ();
 				image.enabled = false;
@@ -237,113 +229,112 @@ public class SolitaireComponent : MonoBehaviour
 					previewScale = previewScaleHeight;
 					previewScale *= 0.5f;
 				}
-				num = previewScale;
-				num2 *= num;
-				num3 *= num;
-				num2 += (v [0].x + w / 2) / screenWidth * horizontalSize - horizontalSize / 2;
-				num3 += (v [0].y + h / 2) / screenHeight * verticalSize - verticalSize / 2;
+				scale = previewScale;
+				stackX *= scale;
+				stackY *= scale;
+				stackX += (v [0].x + w / 2) / screenWidth * horizontalSize - horizontalSize / 2;
+				stackY += (v [0].y + h / 2) / screenHeight * verticalSize - verticalSize / 2;
 			}
-			GameObject gameObject = (GameObject)solStack.gameObject;
-			if (!gameObject) {
+			GameObject placeholder = (GameObject)solStack.gameObject;
+			if (!placeholder) {
 				return;
 			}
-			CardComponent component = gameObject.GetComponent<CardComponent> ();
-			SpriteRenderer component2 = gameObject.GetComponent<SpriteRenderer> ();
-			component2.transform.position = new Vector3 (num2, num3, 0f);
-			component2.transform.localScale = new Vector3 (cardScale * num, cardScale * num, cardScale * num);
-			component2.sortingOrder = cardsSortingOrder + (int)((solStack.x + solStack.y * game.width) * 104);
+			CardComponent placeholderCard = placeholder.GetComponent<CardComponent> ();
+			SpriteRenderer placeholderRenderer = placeholder.GetComponent<SpriteRenderer> ();
+			placeholderRenderer.transform.position = new Vector3 (stackX, stackY, 0f);
+			placeholderRenderer.transform.localScale = new Vector3 (cardScale * scale, cardScale * scale, cardScale * scale);
+			placeholderRenderer.sortingOrder = cardsSortingOrder + (int)((solStack.x + solStack.y * game.width) * 104);
 			if (solStack.hidden) {
-				component2.enabled = false;
+				placeholderRenderer.enabled = false;
 			}
 			if (this.messyCards) {
-				component2.transform.rotation = Quaternion.AngleAxis (this._getJitter (solStack.id), Vector3.forward);
+				placeholderRenderer.transform.rotation = Quaternion.AngleAxis (this._getJitter (solStack.id), Vector3.forward);
 			}
-			component.Init (this.game, solStack, new Card (), 0);
-			component.card.x = num2;
-			component.card.y = num3;
-			int num4 = 0;
-			float num5 = 0f;
-			float num6 = 1f;
-			bool flag = solStack.GetType () == typeof(Talon);
-			int num7 = component2.sortingOrder + 1;
+			placeholderCard.Init (this.game, solStack, new Card (), 0);
+			placeholderCard.card.x = stackX;
+			placeholderCard.card.y = stackY;
+			int laidOut = 0;
+			float offset = 0f;
+			float spread = 1f;
+			bool isTalon = solStack.GetType () == typeof(Talon);
+			int sortingOrder = placeholderRenderer.sortingOrder + 1;
 			for (int i = 0; i < solStack.Count; i++) {
 				Card card = solStack [i];
-				float num8 = 0f;
-				float num9 = 0f;
-				bool flag2 = true;
-				num9 = -num5 * 0.45f * num6;
-				int num10 = solStack.showCards;
-				if (num10 == -1 || num10 == 0) // "ALL"
+				float offsetX = 0f;
+				bool visible = true;
+				float offsetY = -offset * 0.45f * spread;
+				int showCards = solStack.showCards;
+				if (showCards == -1 || showCards == 0) // "ALL"
 				{
-					num10 = 26; // max cards shown
+					showCards = 26; // max cards shown
 				}
-				if (num10 != -1 && num4 < solStack.Count) {
-					if (num4 <= (solStack.Count - num10)) {
-						num9 = 0;
-						num5 = 0;
-						flag2 = num4 > (solStack.Count - num10 - 3);
+				if (showCards != -1 && laidOut < solStack.Count) {
+					if (laidOut <= (solStack.Count - showCards)) {
+						offsetY = 0;
+						offset = 0;
+						visible = laidOut > (solStack.Count - showCards - 3);
 					}
 				}
 				if (solStack.orientation == StackOrientation.Horizontal) {
-					num8 = num5 * 0.35f;
-					num9 = 0f;
+					offsetX = offset * 0.35f;
+					offsetY = 0f;
 				}
-				if (num3 + num9 < num15 && num6 > 0.5f) {
-					num6 -= 0.01f;
+				if (stackY + offsetY < bottomRowY && spread > 0.5f) {
+					spread -= 0.01f;
 					i = 0;
-					num5 = 0;
-					num4 = 0;
+					offset = 0;
+					laidOut = 0;
 				}
-				if (flag && num5 > 1) {
-					flag2 = false;
+				if (isTalon && offset > 1) {
+					visible = false;
 				}
 				if (!card.open) {
-					num5 += 0.65f * _orthoScale;
+					offset += 0.65f * _orthoScale;
 				} else {
-					num5 += 1f * _orthoScale;
+					offset += 1f * _orthoScale;
 				}
-				GameObject gameObject2 = (GameObject)card.gameObject;
-				if (!gameObject2) {
+				GameObject cardObject = (GameObject)card.gameObject;
+				if (!cardObject) {
 					break;
 				}
-				CardComponent component3 = gameObject2.GetComponent<CardComponent> ();
-				SpriteRenderer component4 = component3.GetComponent<SpriteRenderer> ();
-				card.x = num2 + num8;
-				card.y = num3 + num9;
+				CardComponent cardComponent = cardObject.GetComponent<CardComponent> ();
+				SpriteRenderer cardRenderer = cardComponent.GetComponent<SpriteRenderer> ();
+				card.x = stackX + offsetX;
+				card.y = stackY + offsetY;
 				if (forcePositions) {
-					component4.transform.position = new Vector3 (card.x, card.y, 0f);
+					cardRenderer.transform.position = new Vector3 (card.x, card.y, 0f);
 				}
-				component4.transform.localScale = new Vector3 (cardScale * num, cardScale * num, cardScale * num);
-				component4.sortingOrder = num7;
-				num7 += 2;
-				int num11 = this.spriteIndices[(!card.open) ? 52 : card.GetIndex()];
-				component4.sprite = this.sprites[num11];
-				component4.enabled = flag2;
+				cardRenderer.transform.localScale = new Vector3 (cardScale * scale, cardScale * scale, cardScale * scale);
+				cardRenderer.sortingOrder = sortingOrder;
+				sortingOrder += 2;
+				int spriteIndex = this.spriteIndices[card.open ? card.GetIndex() : (int)Cardset.SpriteIndex.cardback];
+				cardRenderer.sprite = this.sprites[spriteIndex];
+				cardRenderer.enabled = visible;
 				if (this.messyCards) {
-					component4.transform.rotation = Quaternion.AngleAxis (this._getJitter (card.GetIndex ()), Vector3.forward);
+					cardRenderer.transform.rotation = Quaternion.AngleAxis (this._getJitter (card.GetIndex ()), Vector3.forward);
 				} else {
-					component4.transform.rotation = Quaternion.identity;
+					cardRenderer.transform.rotation = Quaternion.identity;
 				}
-				SpriteRenderer spriteRenderer = component3.GetComponentsInChildren<SpriteRenderer> () [1];
-				spriteRenderer.sortingOrder = component4.sortingOrder + 1;
-				spriteRenderer.enabled = (flag2 && !card.open);
+				SpriteRenderer designRenderer = cardComponent.GetComponentsInChildren<SpriteRenderer> () [1];
+				designRenderer.sortingOrder = cardRenderer.sortingOrder + 1;
+				designRenderer.enabled = (visible && !card.open);
 				if (this.cardBackColor.a != 0f) {
-					spriteRenderer.color = this.cardBackColor;
+					designRenderer.color = this.cardBackColor;
 				} else {
-					spriteRenderer.color = ColorScheme.Colors [this.currentCardColor];
+					designRenderer.color = ColorScheme.Colors [this.currentCardColor];
 				}
-				SpriteRenderer spriteRenderer2 = component3.GetComponentsInChildren<SpriteRenderer> () [2];
-				spriteRenderer2.enabled = false;
-				component3.Init (this.game, solStack, card, i);
-				num4++;
+				SpriteRenderer shadowRenderer = cardComponent.GetComponentsInChildren<SpriteRenderer> () [2];
+				shadowRenderer.enabled = false;
+				cardComponent.Init (this.game, solStack, card, i);
+				laidOut++;
 			}
 		}
 	}
 
 	public void Recalculate()
 	{
-		this.screenWidth = (float)Screen.width;
-		this.screenHeight = (float)Screen.height;
+		this.screenWidth = Screen.width;
+		this.screenHeight = Screen.height;
 		this.CreateSprites();
 	}
 
@@ -366,7 +357,7 @@ public class SolitaireComponent : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		if (this.screenWidth != (float)Screen.width || this.screenHeight != (float)Screen.height)
+		if (this.screenWidth != Screen.width || this.screenHeight != Screen.height)
 		{
 			this.Recalculate();
 		}
@@ -414,7 +405,7 @@ public class SolitaireComponent : MonoBehaviour
 	{
 		if (game == null)
 			return;
-		Vector3 a = new Vector3 (0.05f * _orthoScale, -0.05f * _orthoScale, 0f);
+		Vector3 shadowOffset = new Vector3 (0.05f * _orthoScale, -0.05f * _orthoScale, 0f);
 		if (DragDropCardsComponent.DraggedInstance == null && this.game.RequiresGraphicsUpdate ())
 		{
 			this.isAnimating = true;
@@ -427,169 +418,163 @@ public class SolitaireComponent : MonoBehaviour
 				this.isAnimating = true;
 				return;
 			}
-			Physics2DRaycaster component = this._getCamera ().GetComponent<Physics2DRaycaster> ();
-			if (component != null) {
-				component.enabled = !isAnimating;
+			Physics2DRaycaster raycaster = this._getCamera ().GetComponent<Physics2DRaycaster> ();
+			if (raycaster != null) {
+				raycaster.enabled = !isAnimating;
 			}
 			if (!isAnimating) {
 				return;
 			}
 			_removeHint ();
-			float num = 0.4f;
-			bool pisAnimating = isAnimating;
+			float speed = 0.4f;
+			bool wasAnimating = isAnimating;
 			isAnimating = false;
-			List<SpriteRenderer> list = new List<SpriteRenderer> ();
+			List<SpriteRenderer> animated = new List<SpriteRenderer> ();
 			foreach (SolStack solStack in this.game.stacks) {
-				SpriteRenderer component2 = ((GameObject)solStack.gameObject).GetComponent<SpriteRenderer> ();
-				int num2 = component2.sortingOrder + 1;
+				SpriteRenderer placeholderRenderer = ((GameObject)solStack.gameObject).GetComponent<SpriteRenderer> ();
+				int sortingOrder = placeholderRenderer.sortingOrder + 1;
 				for (int i = 0; i < solStack.Count; i++) {
 					Card card = solStack [i];
 					if (card.gameObject == null) {
 						break;
 					} else {
-						Transform transform = ((GameObject)card.gameObject).transform;
-						CardComponent cc = transform.gameObject.GetComponent<CardComponent> ();
+						Transform cardTransform = ((GameObject)card.gameObject).transform;
+						CardComponent cc = cardTransform.gameObject.GetComponent<CardComponent> ();
 						if (cc != null) {
-							if (cc.card.suit == SolitaireEngine.Suit.None) {
+							if (cc.card.suit == Suit.None) {
 								continue;
 							}
-							SpriteRenderer spriteRenderer = cc.GetComponentsInChildren<SpriteRenderer> () [1];
-							SpriteRenderer spriteRenderer2 = cc.GetComponentsInChildren<SpriteRenderer> () [2];
-							spriteRenderer2.enabled = false;
-							SpriteRenderer spriteRenderer3 = cc.GetComponent<SpriteRenderer> ();
-							if (!spriteRenderer3) {
+							SpriteRenderer designRenderer = cc.GetComponentsInChildren<SpriteRenderer> () [1];
+							SpriteRenderer shadowRenderer = cc.GetComponentsInChildren<SpriteRenderer> () [2];
+							shadowRenderer.enabled = false;
+							SpriteRenderer cardRenderer = cc.GetComponent<SpriteRenderer> ();
+							if (!cardRenderer) {
 								continue;
 							}
-							if (!spriteRenderer3.enabled) {
+							if (!cardRenderer.enabled) {
 								continue;
 							}
 							if (cc.card.delayAnimation > 0 && this.fancyDragging) {
 								cc.card.delayAnimation--;
 							} else {
 								if (this.messyCards) {
-									spriteRenderer3.transform.rotation = Quaternion.AngleAxis (this._getJitter (cc.card.GetIndex ()), Vector3.forward);
+									cardRenderer.transform.rotation = Quaternion.AngleAxis (this._getJitter (cc.card.GetIndex ()), Vector3.forward);
 								}
-								Vector3 b = new Vector3 (cc.card.x, cc.card.y, (float)(cc.cardIndex / cardsSortingOrder));
-								Vector3 position = spriteRenderer3.transform.position;
-								spriteRenderer3.sortingOrder = num2;
-								num2 += 2;
-								spriteRenderer.sortingOrder = spriteRenderer3.sortingOrder + 1;
-								if (b != spriteRenderer3.transform.position) {
-									spriteRenderer3.sortingOrder = spriteRenderer3.sortingOrder + animateSortingOrder;
-									spriteRenderer.sortingOrder = spriteRenderer3.sortingOrder + 1;
-									Vector3 vector = b - position;
-									list.Add (spriteRenderer3);
-									list.Add (spriteRenderer);
-									num = 0.4f;
-									if (vector.magnitude > 1f) {
-										num = vector.magnitude * 0.3f;
-									} else if (num > vector.magnitude) {
-										num = vector.magnitude;
+								Vector3 target = new Vector3 (cc.card.x, cc.card.y, cc.cardIndex / cardsSortingOrder);
+								Vector3 position = cardRenderer.transform.position;
+								cardRenderer.sortingOrder = sortingOrder;
+								sortingOrder += 2;
+								designRenderer.sortingOrder = cardRenderer.sortingOrder + 1;
+								if (target != cardRenderer.transform.position) {
+									cardRenderer.sortingOrder = cardRenderer.sortingOrder + animateSortingOrder;
+									designRenderer.sortingOrder = cardRenderer.sortingOrder + 1;
+									Vector3 delta = target - position;
+									animated.Add (cardRenderer);
+									animated.Add (designRenderer);
+									speed = 0.4f;
+									if (delta.magnitude > 1f) {
+										speed = delta.magnitude * 0.3f;
+									} else if (speed > delta.magnitude) {
+										speed = delta.magnitude;
 									}
-									num *= 0.5f;
-									Vector3 vector2 = vector.normalized * num;
-									float x = vector2.x;
-									float y = vector2.y;
-									if (vector.magnitude < (0.2f * _orthoScale)) {
-										position = b;
+									speed *= 0.5f;
+									Vector3 step = delta.normalized * speed;
+									if (delta.magnitude < (0.2f * _orthoScale)) {
+										position = target;
 									} else {
 										isAnimating = true;
-										Vector3 vector3 = position;
-										position.x += x;
-										position.y += y;
-										position.z = b.z;
+										Vector3 previous = position;
+										position.x += step.x;
+										position.y += step.y;
+										position.z = target.z;
 										if (this.fancyDragging) {
-											vector3.y -= (2f * _orthoScale);
-											Vector3 diff = position - vector3;
+											previous.y -= (2f * _orthoScale);
+											Vector3 diff = position - previous;
 											if (diff != Vector3.zero) {
-												float angle = Mathf.Atan2 (diff.y, diff.x) * 57.29578f;
-												transform.localRotation = Quaternion.Lerp (transform.gameObject.transform.localRotation, Quaternion.AngleAxis (angle - 90f, Vector3.forward), 0.15f);
+												float angle = Mathf.Atan2 (diff.y, diff.x) * Mathf.Rad2Deg;
+												cardTransform.localRotation = Quaternion.Lerp (cardTransform.localRotation, Quaternion.AngleAxis (angle - 90f, Vector3.forward), 0.15f);
 											}
 										}
 									}
-									spriteRenderer3.transform.position = position;
-									spriteRenderer2.sortingOrder = shadowSortingOrder;
-									spriteRenderer2.transform.position = spriteRenderer3.transform.position + a;
-									spriteRenderer2.enabled = false;
+									cardRenderer.transform.position = position;
+									shadowRenderer.sortingOrder = shadowSortingOrder;
+									shadowRenderer.transform.position = cardRenderer.transform.position + shadowOffset;
+									shadowRenderer.enabled = false;
 								}
 							}
 						}
 					}
 				}
 			}
-			if (pisAnimating && !isAnimating) {
+			if (wasAnimating && !isAnimating) {
 				this.UpdateSprites (true);
 			}
 		} else {
 			this._removeHint ();
 			this.isAnimating = true;
-			bool flag = CardComponent.SelectedInstance != null;
+			bool isSelected = CardComponent.SelectedInstance != null;
 			CardComponent cardComponent;
 			if (DragDropCardsComponent.DraggedInstance != null) {
 				cardComponent = DragDropCardsComponent.DraggedInstance.GetComponent<CardComponent> ();
 			} else {
 				cardComponent = CardComponent.SelectedInstance.GetComponent<CardComponent> ();
-				float num3 = 0.2f * _orthoScale;
-				SpriteRenderer component3 = CardComponent.SelectedInstance.GetComponent<SpriteRenderer>();
-				Vector3 position2 = component3.transform.position;
-				component3.transform.position = Vector3.Lerp (position2, new Vector3 (cardComponent.card.x - num3, cardComponent.card.y + num3, 0f), 0.25f);
+				float lift = 0.2f * _orthoScale;
+				SpriteRenderer selectedRenderer = CardComponent.SelectedInstance.GetComponent<SpriteRenderer>();
+				selectedRenderer.transform.position = Vector3.Lerp (selectedRenderer.transform.position, new Vector3 (cardComponent.card.x - lift, cardComponent.card.y + lift, 0f), 0.25f);
 			}
-			float num4 = 0f;
-			Vector3 vector4 = new Vector2 (0f, 0f);
-			Card card2 = null;
+			float dragged = 0f;
+			Vector3 firstPosition = Vector3.zero;
+			Card previousCard = null;
 			SolStack stack = cardComponent.stack;
-			int num5 = ((GameObject)stack.gameObject).GetComponent<SpriteRenderer> ().sortingOrder;
-			num5 += 6000; // layer order above cards
+			int sortingOrder = ((GameObject)stack.gameObject).GetComponent<SpriteRenderer> ().sortingOrder;
+			sortingOrder += dragSortingOrder; // layer order above cards
 			for (int j = 0; j < stack.Count; j++) {
 				if (j >= cardComponent.cardIndex) {
-					Card card3 = stack [j];
-					Vector3 zero = Vector3.zero;
-					if (card2 != null) {
-						CardComponent component4 = ((GameObject)card2.gameObject).GetComponent<CardComponent> ();
-						zero = component4.PreviousPosition ();
+					Card card = stack [j];
+					Vector3 followPosition = Vector3.zero;
+					if (previousCard != null) {
+						CardComponent previousCardComponent = ((GameObject)previousCard.gameObject).GetComponent<CardComponent> ();
+						followPosition = previousCardComponent.PreviousPosition ();
 					}
-					GameObject gameObject = (GameObject)card3.gameObject;
-					SpriteRenderer component5 = gameObject.GetComponent<SpriteRenderer> ();
-					component5.sortingOrder = num5;
-					num5 += 2;
-					num4 += 1f;
-					Vector3 position3 = component5.transform.position;
+					GameObject cardObject = (GameObject)card.gameObject;
+					SpriteRenderer cardRenderer = cardObject.GetComponent<SpriteRenderer> ();
+					cardRenderer.sortingOrder = sortingOrder;
+					sortingOrder += 2;
+					dragged += 1f;
+					Vector3 position = cardRenderer.transform.position;
 					if (this.fancyDragging) {
-						card3.delayAnimation = (j - cardComponent.cardIndex) * 2;
-						gameObject.GetComponent<CardComponent> ().AddPosition (position3);
+						card.delayAnimation = (j - cardComponent.cardIndex) * 2;
+						cardObject.GetComponent<CardComponent> ().AddPosition (position);
 					}
-					if (zero != Vector3.zero) {
-						position3.x = zero.x;
-						position3.y = zero.y + -0.645f * _orthoScale;
+					if (followPosition != Vector3.zero) {
+						position.x = followPosition.x;
+						position.y = followPosition.y + -0.645f * _orthoScale;
 						if (this.fancyDragging) {
-							component5.transform.position = Vector3.Lerp (component5.transform.position, position3, 0.5f);
+							cardRenderer.transform.position = Vector3.Lerp (cardRenderer.transform.position, position, 0.5f);
 						} else {
-							component5.transform.position = position3;
+							cardRenderer.transform.position = position;
 						}
-						if (this.fancyDragging && !flag) {
-							Vector3 b2 = position3;
-							b2 = Vector3.Lerp (vector4, position3, 0.25f);
-							Vector3 vector5 = vector4 - b2;
-							if (vector5 != Vector3.zero) {
-								float z = Mathf.Atan2 (vector5.y, vector5.x) * 57.29578f;
-								Quaternion rotation = gameObject.transform.localRotation;
-								gameObject.transform.localRotation = Quaternion.Lerp (rotation, Quaternion.AngleAxis (z - 90f, Vector3.forward), 0.15f);
+						if (this.fancyDragging && !isSelected) {
+							Vector3 target = Vector3.Lerp (firstPosition, position, 0.25f);
+							Vector3 direction = firstPosition - target;
+							if (direction != Vector3.zero) {
+								float angle = Mathf.Atan2 (direction.y, direction.x) * Mathf.Rad2Deg;
+								cardObject.transform.localRotation = Quaternion.Lerp (cardObject.transform.localRotation, Quaternion.AngleAxis (angle - 90f, Vector3.forward), 0.15f);
 								if (j == cardComponent.cardIndex + 1) {
-									GameObject gameObject2 = (GameObject)card2.gameObject;
-									Quaternion rotation2 = gameObject2.transform.localRotation;
-									gameObject2.transform.localRotation = Quaternion.Lerp (rotation2, gameObject.transform.rotation, 0.15f);
+									GameObject previousObject = (GameObject)previousCard.gameObject;
+									previousObject.transform.localRotation = Quaternion.Lerp (previousObject.transform.localRotation, cardObject.transform.rotation, 0.15f);
 								}
 							}
 						}
 					}
 					if (j == cardComponent.cardIndex) {
-						vector4 = gameObject.transform.position;
+						firstPosition = cardObject.transform.position;
 					}
-					SpriteRenderer spriteRenderer4 = gameObject.GetComponentsInChildren<SpriteRenderer>()[2];
-					spriteRenderer4.sortingOrder = shadowSortingOrder;
-					spriteRenderer4.transform.position = component5.transform.position + a;
-					spriteRenderer4.enabled = (this.shadows && true);
-					card2 = card3;
+					SpriteRenderer shadowRenderer = cardObject.GetComponentsInChildren<SpriteRenderer>()[2];
+					shadowRenderer.sortingOrder = shadowSortingOrder;
+					shadowRenderer.transform.position = cardRenderer.transform.position + shadowOffset;
+					shadowRenderer.enabled = this.shadows;
+					previousCard = card;
 					if (cardComponent.stack.moveRule.singleCardOnly)
 						break;
 				}
@@ -604,7 +589,7 @@ public class SolitaireComponent : MonoBehaviour
 		this.didIncrementGameWon = false;
 		this.autoPlayFrames = 0;
 		FadeInComponent fadeInComponent = this._getCamera().GetComponent<FadeInComponent>();
-		if ((bool)fadeInComponent && !this.previewOnly)
+		if (fadeInComponent && !this.previewOnly)
 		{
 			fadeInComponent.SetCanvas(null);
 			fadeInComponent.FadeIn();
@@ -677,50 +662,49 @@ public class SolitaireComponent : MonoBehaviour
 		{
 			return;
 		}
-		List<Move> list = this.game.solver.FindMoves();
-		if (list.Count == 0)
+		List<Move> moves = this.game.solver.FindMoves();
+		if (moves.Count == 0)
 		{
 			return;
 		}
 		this._removeHint();
-		GameObject gameObject = new GameObject("line");
-		gameObject.transform.SetParent(base.gameObject.transform);
+		GameObject line = new GameObject("line");
+		line.transform.SetParent(this.gameObject.transform);
 		Sprite sprite = Resources.Load<Sprite>("sprites/hintArrow");
-		Move move = list[this.hintIndex++ % list.Count];
-		Card card = move.fromStack.CardAt(move.cardIndex);
-		Card card2 = move.toStack.TopCard();
-		GameObject gameObject2 = (GameObject)card.gameObject;
-		Vector3 vector = gameObject2.transform.position;
-		GameObject gameObject3 = (GameObject)card2.gameObject;
-		if (gameObject3 == null)
+		Move move = moves[this.hintIndex++ % moves.Count];
+		Card fromCard = move.fromStack.CardAt(move.cardIndex);
+		Card toCard = move.toStack.TopCard();
+		Vector3 from = ((GameObject)fromCard.gameObject).transform.position;
+		GameObject toObject = (GameObject)toCard.gameObject;
+		if (toObject == null)
 		{
-			gameObject3 = (GameObject)move.toStack.gameObject;
+			toObject = (GameObject)move.toStack.gameObject;
 		}
-		Vector3 pos = gameObject3.transform.position;
-		Vector2 vector2 = pos - vector;
-		int num = (int)(0.75f * (UnityEngine.Vector2.Distance(pos, vector) / _orthoScale));
-		if (num == 1)
+		Vector3 to = toObject.transform.position;
+		Vector2 direction = to - from;
+		int arrows = (int)(0.75f * (Vector2.Distance(to, from) / _orthoScale));
+		if (arrows == 1)
 		{
-			num = 2;
+			arrows = 2;
 		}
-		if (num > 4)
+		if (arrows > 4)
 		{
-			num = 4;
+			arrows = 4;
 		}
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < arrows; i++)
 		{
-			GameObject gameObject4 = new GameObject("line" + i);
-			SpriteRenderer spriteRenderer = gameObject4.AddComponent<SpriteRenderer>();
-			spriteRenderer.transform.SetParent(gameObject.transform);
+			GameObject arrow = new GameObject("line" + i);
+			SpriteRenderer spriteRenderer = arrow.AddComponent<SpriteRenderer>();
+			spriteRenderer.transform.SetParent(line.transform);
 			spriteRenderer.sprite = sprite;
 			spriteRenderer.sortingOrder = hintSortingOrder;
 			spriteRenderer.transform.localScale = Vector3.one * _orthoScale;
-			spriteRenderer.transform.position = UnityEngine.Vector3.Lerp(vector, pos, ((float)i / (num - 1f)) * 0.98f);
+			spriteRenderer.transform.position = Vector3.Lerp(from, to, (i / (arrows - 1f)) * 0.98f);
 			spriteRenderer.color = Color.yellow;
-			float angle = Mathf.Atan2(vector2.y, vector2.x) * 57.29578f;
-			gameObject4.transform.localRotation = Quaternion.AngleAxis(angle - 90f, Vector3.forward);
+			float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+			arrow.transform.localRotation = Quaternion.AngleAxis(angle - 90f, Vector3.forward);
 		}
-		this.hintLine = gameObject;
+		this.hintLine = line;
 	}
 
 	public bool ReshuffleAndDeal()
@@ -789,21 +773,21 @@ public class SolitaireComponent : MonoBehaviour
 
 	private ScenesComponent _findScenesComponent()
 	{
-		GameObject gameObject = GameObject.Find("Canvas");
-		if (gameObject)
+		GameObject canvas = GameObject.Find("Canvas");
+		if (canvas)
 		{
-			ScenesComponent component = gameObject.GetComponent<ScenesComponent>();
-			if (component)
+			ScenesComponent scenesComponent = canvas.GetComponent<ScenesComponent>();
+			if (scenesComponent)
 			{
-				return component;
+				return scenesComponent;
 			}
 		}
-		ScenesComponent component2 = this.gameObject.GetComponent<ScenesComponent>();
-		if (!component2)
+		ScenesComponent ownScenesComponent = this.gameObject.GetComponent<ScenesComponent>();
+		if (!ownScenesComponent)
 		{
 			return this.gameObject.AddComponent<ScenesComponent>();
 		}
-		return component2;
+		return ownScenesComponent;
 	}
 
 	public virtual void OnWin()

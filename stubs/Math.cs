@@ -224,6 +224,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Rad2Deg = 57.29578f;
+
         public static float Abs(float f)
         {
             return Math.Abs(f);
