@@ -62,7 +62,7 @@ public class BackgroundComponent : MonoBehaviour
 		sprBg.sortingOrder = sortingOrder;
 	}
 
-	public SpriteRenderer GetSpriterRenderer()
+	public SpriteRenderer GetSpriteRenderer()
 	{
 		return sprBg;
 	}

@@ -117,8 +117,7 @@ public class CardComponent : MonoBehaviour
 			{
 				continue;
 			}
-			SolitaireEngine.Card cc1 = cc.card;
-			if (cc1.Equals (this.card))
+			if (cc.card.Equals (this.card))
 			{
 				continue;
 			}
@@ -186,11 +185,11 @@ public class CardComponent : MonoBehaviour
 		}
 		else if (CardComponent.SelectedInstance != null && this.gameObject != null)
 		{
-			CardComponent be = CardComponent.SelectedInstance.GetComponent<CardComponent>();
-			if (game.CanMove(be.stack, be.cardIndex))
+			CardComponent selected = CardComponent.SelectedInstance.GetComponent<CardComponent>();
+			if (game.CanMove(selected.stack, selected.cardIndex))
 			{
-				CardComponent cc2 = gameObject.GetComponent<CardComponent>();
-				sol.MoveAndBuild(be.stack, be.cardIndex, cc2.stack);
+				CardComponent target = gameObject.GetComponent<CardComponent>();
+				sol.MoveAndBuild(selected.stack, selected.cardIndex, target.stack);
 			}
 			CardComponent.SelectedInstance = null;
 			return;

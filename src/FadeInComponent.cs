@@ -37,7 +37,7 @@ public class FadeInComponent : MonoBehaviour
 			Recalculate();
 		}
 
-		SpriteRenderer sr = bg.GetSpriterRenderer();
+		SpriteRenderer sr = bg.GetSpriteRenderer();
 
 		bg.sortingOrder = 10000;
 
@@ -51,13 +51,13 @@ public class FadeInComponent : MonoBehaviour
 			// Hide the canvas at the end
 			canvas.enabled = alpha <= 0.8f;
 			// Fade in child components
-			CanvasRenderer[] rs = canvas.GetComponentsInChildren<CanvasRenderer>();
-			foreach (CanvasRenderer r in rs)
+			CanvasRenderer[] renderers = canvas.GetComponentsInChildren<CanvasRenderer>();
+			foreach (CanvasRenderer r in renderers)
 			{
 				// Do not change this ones - its a child of a CanvasRenderer and we don't want to make those children
 				// more transparent than their parents. :)
-				CanvasRenderer prv = r.transform.parent.GetComponent<CanvasRenderer>(); 
-				if (prv)
+				CanvasRenderer parentRenderer = r.transform.parent.GetComponent<CanvasRenderer>(); 
+				if (parentRenderer)
 				{
 					continue;
 				}
@@ -93,7 +93,7 @@ public class FadeInComponent : MonoBehaviour
 		{
 			return;
 		}
-		SpriteRenderer sr = bg.GetSpriterRenderer();
+		SpriteRenderer sr = bg.GetSpriteRenderer();
 		this.enabled = true;
 		if (sr != null)
 		{
@@ -114,7 +114,7 @@ public class FadeInComponent : MonoBehaviour
 		{
 			return;
 		}
-		SpriteRenderer sr = bg.GetSpriterRenderer();
+		SpriteRenderer sr = bg.GetSpriteRenderer();
 		this.enabled = true;
 		if (sr != null)
 		{

@@ -67,31 +67,31 @@ public class HelpComponent : MonoBehaviour
 			remarks.Add(remark);
 			remark = string.Empty;
 		}
-		string ru = string.Empty;
+		string ruleText = string.Empty;
 		for (int i=0; i<remarks.Count; i++)
 		{
-			if (ru != string.Empty)
+			if (ruleText != string.Empty)
 			{
-				ru += ",";
+				ruleText += ",";
 				if (i==remarks.Count-1)
 				{
-					ru += " and";
+					ruleText += " and";
 				}
 			}
-			ru += remarks[i];
+			ruleText += remarks[i];
 		}
-		if (ru != string.Empty)
+		if (ruleText != string.Empty)
 		{
-			ru += ".";
+			ruleText += ".";
 		}
 		// Sequence length.
 		if (rule.totalCards == 13)
 		{
-			ru += " A pile must be built as one complete column.";
+			ruleText += " A pile must be built as one complete column.";
 		}
 		if (rule.entireColumn)
 		{
-			ru += " A pile must be moved as one complete column.";
+			ruleText += " A pile must be moved as one complete column.";
 		}
 		// Start cards
 		remark = string.Empty;
@@ -104,9 +104,9 @@ public class HelpComponent : MonoBehaviour
 		}
 		if (remark != string.Empty)
 		{
-			ru += " " + remark;
+			ruleText += " " + remark;
 		}
-		return ru;
+		return ruleText;
 	}
 
 	private void LoadGameHelp()
@@ -160,8 +160,7 @@ public class HelpComponent : MonoBehaviour
 		if (tableaus.Count > 0)
 		{
 			helpText += "<b>Tableau</b>\n";
-			string rule = string.Empty;
-			rule = _ruleToText(tableaus[0].buildRule);
+			string rule = _ruleToText(tableaus[0].buildRule);
 			if (rule != string.Empty)
 			{
 				helpText += "Tableau are built" + rule;

@@ -40,13 +40,12 @@ public class OptionsComponent : MonoBehaviour {
 
 		{
 			string[] titles = Cardset.Titles;
-			int n = 1;
 
 			Dropdown dropdown = GameObject.Find("Dropdown_CardDesign").GetComponent<Dropdown>();
 			dropdown.value = 999;
 			dropdown.ClearOptions();
-			for(int i = 1; i <= Cardset.Count; i++,n++){
-				string s = titles[n-1];
+			for(int i = 1; i <= Cardset.Count; i++){
+				string s = titles[i-1];
 				Dropdown.OptionData d = new Dropdown.OptionData();
 				d.text = s;
 				dropdown.options.Add(d);
@@ -177,9 +176,9 @@ public class OptionsComponent : MonoBehaviour {
 
 		Image[] images = new Image[3];
 		images[0] = GameObject.Find("Image_CardBack").GetComponent<Image>();
-		images[0].sprite = sprites[indices[52]]; // back
+		images[0].sprite = sprites[indices[(int)Cardset.SpriteIndex.cardback]]; // back
 		images[1] = GameObject.Find("Image_CardDesign").GetComponent<Image>();
-		images[1].sprite = sprites[indices[54]]; // design
+		images[1].sprite = sprites[indices[(int)Cardset.SpriteIndex.carddesign]]; // design
 		images[2] = GameObject.Find("Image_Card").GetComponent<Image>();
 		images[2].sprite = sprites[indices[new Card("HK").GetIndex()]]; // face
 

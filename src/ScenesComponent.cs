@@ -16,7 +16,7 @@ public class ScenesComponent : MonoBehaviour {
 		UIData._Instance.ShowAd();
 		FadeInComponent fadeIn = Camera.main.GetComponent<FadeInComponent>();
 		if(fadeIn != null){
-			fadeIn.SetCanvas(base.GetComponentInParent<Canvas>());
+			fadeIn.SetCanvas(GetComponentInParent<Canvas>());
 			if(fadeIn.enabled){
 				return;
 			}
@@ -87,7 +87,7 @@ public class ScenesComponent : MonoBehaviour {
 			}
 			FadeInComponent fadeIn = Camera.main.GetComponent<FadeInComponent>();
 			if(fadeIn != null){
-				fadeIn.SetCanvas(base.GetComponentInParent<Canvas>());
+				fadeIn.SetCanvas(GetComponentInParent<Canvas>());
 				if(fadeIn.enabled){
 					return;
 				}

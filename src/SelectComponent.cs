@@ -44,16 +44,16 @@ public class SelectComponent : MonoBehaviour {
 
 	void Start () {
 		{
-			ScenesComponent scenes = base.GetComponent<ScenesComponent>();
+			ScenesComponent scenes = GetComponent<ScenesComponent>();
 			scenes.SetCurrentScene("Scenes/SelectScene");
 		}
 
 		scrollView_landscape = GameObject.Find("ScrollView_landscape");
 		scrollView_portrait = GameObject.Find("ScrollView_portrait");
 
-		statsComponent = base.gameObject.GetComponent<StatsComponent>();
+		statsComponent = this.gameObject.GetComponent<StatsComponent>();
 		if(statsComponent == null){
-			statsComponent = base.gameObject.AddComponent<StatsComponent>();
+			statsComponent = this.gameObject.AddComponent<StatsComponent>();
 		}
 
 		gameEntries = new List<GameEntry>();
@@ -95,21 +95,20 @@ public class SelectComponent : MonoBehaviour {
 
 		selected = game;
 
-		bool studyMode = (PlayerPrefs.GetInt(solitaire.gameFile.Replace(".txt",string.Empty) + ".favorite",0) != 0);
+		bool isFavorite = (PlayerPrefs.GetInt(solitaire.gameFile.Replace(".txt",string.Empty) + ".favorite",0) != 0);
 
-		Utility.Log("load game:" + game + "(" + studyMode + ")");
+		Utility.Log("load game:" + game + "(" + isFavorite + ")");
 		Toggle toggle = GameObject.Find("ToggleFavorite").GetComponent<Toggle>();
-		toggle.isOn = studyMode;
+		toggle.isOn = isFavorite;
 		Image image = toggle.GetComponentsInChildren<Image>()[1];
 		image.enabled = toggle.isOn;
 
 
 		if(stats){
-			StatsComponent sc = statsComponent;
-			if(sc){
-				int total = sc.GetGamesPlayed(game);
+			if(statsComponent){
+				int total = statsComponent.GetGamesPlayed(game);
 				if(total > 0){
-					int won = sc.GetGamesWon(game);
+					int won = statsComponent.GetGamesWon(game);
 					int ratio = (int)((100f * won) / total);
 					string s = string.Empty;
 					s += "won ";

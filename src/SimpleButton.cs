@@ -36,9 +36,8 @@ public class SimpleButton : MonoBehaviour {
 
 	Color setAlpha(Color c, float a)
 	{
-		Color cc = c;
-		cc.a = a;
-		return cc;
+		c.a = a;
+		return c;
 	}
 
 	int calculateWidthOfText(string text)
@@ -53,12 +52,12 @@ public class SimpleButton : MonoBehaviour {
 		{
 			myFont.GetCharacterInfo(c, out characterInfo, txt.fontSize);
 
-			if(charAdvance[(int) c] < characterInfo.advance){
+			if(charAdvance[c] < characterInfo.advance){
 				myFont.GetCharacterInfo(c, out characterInfo, txt.fontSize);
-				charAdvance[(int) c] = characterInfo.advance;
+				charAdvance[c] = characterInfo.advance;
 			}
 
-			width += charAdvance[(int) c];
+			width += charAdvance[c];
 		}
 
 		return width;

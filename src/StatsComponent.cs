@@ -7,8 +7,7 @@ public class StatsComponent : MonoBehaviour {
   
 
   private string _gameId(string game) {
-    string clean = game.Replace(".txt", string.Empty);
-    return clean;
+    return game.Replace(".txt", string.Empty);
   }
   public int GetGamesPlayed(string game) {
     return PlayerPrefs.GetInt(_gameId(game) + ".played", 0);
