@@ -51,8 +51,7 @@ namespace SolitaireEngine
 
 		public static SolGame InstantiateGame(string game, string gameClass)
 		{
-			Type f = new Card ().GetType();
-			string n = f.Namespace;
+			string n = typeof(Card).Namespace;
 
 			string prefix = (game + "_").Split ('_') [0];
 
@@ -71,10 +70,7 @@ namespace SolitaireEngine
 			}
 			
 			if (t != null) {
-				object o = Activator.CreateInstance (t);
-				SolGame s=(SolGame)o;
-
-				return s;
+				return (SolGame)Activator.CreateInstance (t);
 			}
 
 			return new SolGame ();

@@ -100,10 +100,10 @@ namespace SolitaireEngine
         /// </summary>
         public void AddNotation(string nota)
         {
-            string[] y = nota.Split(' ');
-            foreach (string x in y)
+            string[] tokens = nota.Split(' ');
+            foreach (string token in tokens)
             {
-                AddCard(new Card(x));
+                AddCard(new Card(token));
             }
         }
 
